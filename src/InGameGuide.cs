@@ -1,0 +1,61 @@
+using UnityEngine;
+
+public class InGameGuide : MonoBehaviour
+{
+    const float GUIDE_POS_GAP = 1.0f;
+
+    [SerializeField] SpriteRenderer srGuideBody;
+
+    bool isShow;
+    float targetPosY;
+
+    Vector2 guideBodySize;
+    Transform trGuildeLine;
+    Transform trDefaultParent;
+
+    /// <summary>
+    /// Attaches the guide to the drop at its origin; Hide moves it back to the default parent.
+    /// </summary>
+    public void Show(DropBase parent, float posY)
+    {
+        isShow = true;
+        // For example, posY 4 gives targetPosY 5.
+        targetPosY = posY + GUIDE_POS_GAP;
+        this.gameObject.SetActive(true);
+
+        trGuildeLine.SetParent(parent.transform);
+        trGuildeLine.localPosition = Vector3.zero;
+
+        guideBodySize = srGuideBody.size;
+        // The height is set back to 7.5 on every show, and the width is kept.
+        guideBodySize.y = 7.5f;
+        srGuideBody.size = guideBodySize;
+    }
+
+    public void Hide()
+    {
+        isShow = false;
+        trGuildeLine.SetParent(trDefaultParent);
+        this.gameObject.SetActive(false);
+    }
+
+    public void SetDefaultParent(Transform trParent)
+    {
+        trDefaultParent = trParent;
+        trGuildeLine.SetParent(trDefaultParent);
+        trGuildeLine.localPosition = Vector3.zero;
+    }
+
+    void Awake()
+    {
+        // The default parent is taken from the scene parent here, so SetDefaultParent is only safe
+        // to call after Awake.
+        trGuildeLine = this.gameObject.transform;
+        trDefaultParent = trGuildeLine.parent;
+    }
+
+    void Update()
+    {
+    }
+    
+}
