@@ -247,7 +247,7 @@ public class NotePlayManager : MonoBehaviour {
 
                 // Gives each line a running row index over all parts, so rows stack downward
                 // without overlap.
-                noteLine.CreateNotePlayer(lineData, noteCount * notePartData.Count + lineCount, this.gameObject.transform);
+                noteLine.CreateNotePlayer(lineData, noteCount * 14 + lineCount, this.gameObject.transform);
 
 				listNotePart.Add(noteLine);
 			}
@@ -277,9 +277,7 @@ public class NotePlayManager : MonoBehaviour {
 				info.SetPosition(endPlayTime);
                 info.OnAll();
             }
-			// Passes the part index, but GetPartEndTime divides its argument by 14 as if it were a
-			// line index.
-			endPlayTime += currentStageData.GetPartEndTime(noteCount) + NOTE_INFINITY_MODE_PART_GAP_TIME;
+			endPlayTime += currentStageData.GetPartEndTime(noteCount * 14) + NOTE_INFINITY_MODE_PART_GAP_TIME;
         }
 		// Set EndPlay Time
 		needle.SetDuration(endPlayTime + NOTE_PLAY_END_GAP_DURATION);
@@ -355,7 +353,7 @@ public class NotePlayManager : MonoBehaviour {
 	void ChangeNoteIndex(int index)
     {
 		// The needle duration follows the end time of the new part.
-		endPlayTime = currentStageData.GetPartEndTime(index);
+		endPlayTime = currentStageData.GetPartEndTime(index * 14);
 		needle.SetDuration(endPlayTime + NOTE_PLAY_END_GAP_DURATION);
     }
 

@@ -112,7 +112,7 @@ public class PopupMoreBirds : PopupBase
         foreach (BirdListCell bird in listBirdCell)
         {
             // Locked birds are never switched to Use.
-            if (bird.ShopState != BirdShopState.Lock)
+            if (bird.ShopState != BirdShopState.Purchase)
             {
                 bird.SetState(BirdShopState.Use);
             } 
@@ -161,7 +161,7 @@ public class PopupMoreBirds : PopupBase
             {
                 selectCount += 1;
             }
-            if (GameInfo.listUsrShopBirdData[i].shopState != BirdShopState.Lock)
+            if (GameInfo.listUsrShopBirdData[i].shopState != BirdShopState.Purchase)
             {
                 // Counts unlocked birds; if there are none, the select-all button is disabled.
                 lineCount += 1;
@@ -215,7 +215,6 @@ public class PopupMoreBirds : PopupBase
         // again without recounting.
         goTogetherDisable.SetActive(false);
         btnTogether.enabled = true;        
-        // The count shown here is of unlocked birds, while ShowShopBirdData counts birds in use.
         textUseBird.text = string.Format("{0}/{1}", GetUserBirdCount(), GameInfo.listUsrShopBirdData.Count);
     }
 
@@ -224,7 +223,7 @@ public class PopupMoreBirds : PopupBase
         int count = 0;
         foreach (BirdListCell b in listBirdCell)
         {
-            if (b.ShopState != BirdShopState.Lock)
+            if (b.ShopState == BirdShopState.Use)
             {
                 count += 1;
             }

@@ -168,9 +168,7 @@ public class Protocol_Set : MonoBehaviour
     public void Protocol_user_purchase_ingame_Req(int index)
     {
         JSONObject call_obj = new JSONObject();
-        // The command string is "user_ads_reward" here too; only the NetWork_Type passed below
-        // differs.
-        call_obj.AddField("cmd", "user_ads_reward");
+        call_obj.AddField("cmd", "user_purchase_ingame");
         call_obj.AddField("id", "0");
 
         JSONObject params_obj = new JSONObject();
@@ -337,7 +335,7 @@ public class Protocol_Set : MonoBehaviour
     #region Unity Message
     void Awake()
     {
-        serverUrl = SERVER_URL_REAL;
+        serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? SERVER_URL_REAL;
     }
     #endregion
 }
