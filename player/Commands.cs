@@ -17,31 +17,40 @@ public static class Commands
     {
         var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
+        float x = 0, y = 0;
+        bool numbers = words.Length < 2 || float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+        numbers &= words.Length < 3 || float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+        string command = words[0];
+        if (command == "quit") return false;
+        bool ok = command == "show" || command == "pause" || command == "resume"
+            || (command == "wait" && words.Length == 2 && numbers)
+            || (command == "tap" && (words.Length == 1 || (words.Length == 3 && numbers)))
+            || (command == "click" && (words.Length == 2 || (words.Length == 3 && int.TryParse(words[2], out _))))
+            || (command == "scene" && words.Length == 2);
+        if (!ok)
+        {
+            Console.WriteLine(Usage);
+            return true;
+        }
         try
         {
-            switch (words[0])
+            switch (command)
             {
-                case "quit": return false;
-                case "wait": Wait(Number(words[1]), realTime); break;
+                case "wait": Wait(x, realTime); break;
                 case "tap":
                     // The touch is seen in the frame after it, so tap runs that one frame.
-                    EngineHost.Tap(words.Length > 2 ? new Vector2(Number(words[1]), Number(words[2])) : new Vector2(Screen.width / 2f, Screen.height / 2f));
+                    EngineHost.Tap(words.Length == 3 ? new Vector2(x, y) : new Vector2(Screen.width / 2f, Screen.height / 2f));
                     Wait(1 / 60f, realTime);
                     break;
                 case "click":
-                    int index = words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 0;
-                    if (!Click(words[1], index)) Console.WriteLine("no active button or toggle named " + words[1] + (index > 0 ? " #" + index : ""));
+                    int index = words.Length == 3 ? int.Parse(words[2]) : 0;
+                    if (!Click(words[1], index)) Console.WriteLine("no active button or toggle " + words[1] + " #" + index);
                     break;
                 case "show": Console.Write(Show()); break;
                 case "pause": EngineHost.SendApplicationPause(true); break;
                 case "resume": EngineHost.SendApplicationPause(false); break;
                 case "scene": SceneManager.LoadScene(words[1]); break;
-                default: Console.WriteLine(Usage); break;
             }
-        }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
-        {
-            Console.WriteLine(Usage);
         }
         catch (Exception e)
         {
@@ -99,10 +108,5 @@ public static class Commands
             if (toggle != null && toggle.enabled) buttons.AppendLine("  [toggle " + (toggle.isOn ? "on" : "off") + "] " + path);
         }
         return "texts:\n" + texts + "buttons:\n" + buttons;
-    }
-
-    static float Number(string word)
-    {
-        return float.Parse(word, CultureInfo.InvariantCulture);
     }
 }

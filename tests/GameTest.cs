@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game as a fresh process would: its own persistent data folder, no objects,
+/// the game's statics at their initial values, the log captured, and a listener on this machine
+/// that GAME_SERVER_URL points at, recording each posted command.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	static readonly HttpListener listener = new HttpListener();
+	static readonly List<string> posts = new List<string>();
+	static readonly string serverUrl;
+	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
+
+	static GameTest()
+	{
+		for (int port = 18000 + Environment.ProcessId % 1000; ; port++)
+		{
+			try { listener.Prefixes.Add(serverUrl = "http://127.0.0.1:" + port + "/"); listener.Start(); break; }
+			catch (HttpListenerException) { listener.Prefixes.Clear(); }
+		}
+		new Thread(Serve) { IsBackground = true }.Start();
+	}
+
+	static void Serve()
+	{
+		while (true)
+		{
+			HttpListenerContext context = listener.GetContext();
+			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+			lock (posts) posts.Add(WebUtility.UrlDecode(body.Substring(body.IndexOf('=') + 1)));
+			byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"success\":\"true\"}");
+			context.Response.OutputStream.Write(reply, 0, reply.Length);
+			context.Response.Close();
+		}
+	}
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dataPath);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
+		Console.SetOut(log);
+		lock (posts) posts.Clear();
+		Restart();
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Console.SetOut(console);
+		Directory.Delete(dataPath, true);
+	}
+
+	/// <summary>
+	/// A fresh process on the same persistent data: no objects, the game's statics as initialised.
+	/// </summary>
+	protected static void Restart()
+	{
+		EngineHost.Reset();
+		foreach (Type t in typeof(GameInfo).Assembly.GetTypes())
+		{
+			if (t.IsGenericTypeDefinition || t.Name.Contains("<") || (t.Namespace ?? "").StartsWith("UnityEngine")) continue;
+			FieldInfo[] fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral).ToArray();
+			if (t.TypeInitializer != null && !fields.Any(f => f.IsInitOnly)) t.TypeInitializer.Invoke(null, null);
+			else foreach (FieldInfo f in fields.Where(f => !f.IsInitOnly)) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		}
+		GameScenes.Register();
+	}
+
+	/// <summary>Starts at the splash and runs until the lobby stands.</summary>
+	protected void StartToLobby()
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
+		Run(4f);
+		Assert.True(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Lobby", Log);
+	}
+
+	protected static void Run(float seconds) { Commands.Wait(seconds, false); }
+
+	protected static void Click(string name, int index = 0)
+	{
+		Assert.True(Commands.Click(name, index), "no active button " + name);
+		Run(0.6f);
+	}
+
+	protected static GameObject Find(string name) { return EngineHost.Find(name); }
+
+	protected static T Get<T>() where T : Component
+	{
+		return EngineHost.Objects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+	}
+
+	protected static string TextOf(string name) { return Find(name).GetComponent<Text>().text; }
+
+	protected static bool Active(string name) { GameObject g = Find(name); return g != null && g.activeInHierarchy; }
+
+	protected string Log { get { return log.ToString(); } }
+
+	/// <summary>The posted commands, waiting up to a few seconds of real time for count of them.</summary>
+	protected static List<string> Posts(int count = 0)
+	{
+		for (int i = 0; i < 100 && PostCount() < count; i++) { Thread.Sleep(50); EngineHost.Step(); }
+		lock (posts) return new List<string>(posts);
+	}
+
+	static int PostCount() { lock (posts) return posts.Count; }
+}
