@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
 	static readonly HttpListener listener = new HttpListener();
 	static readonly List<string> posts = new List<string>();
 	static readonly string serverUrl;
+	static readonly List<KeyValuePair<FieldInfo, object>> initialStatics = SnapshotStatics();
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
@@ -59,6 +60,8 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		// A post still on its way belongs to this test, not the next one.
+		Thread.Sleep(100);
 		EngineHost.Reset();
 		Console.SetOut(console);
 		Directory.Delete(dataPath, true);
@@ -70,14 +73,22 @@ public abstract class GameTest : IDisposable
 	protected static void Restart()
 	{
 		EngineHost.Reset();
+		foreach (KeyValuePair<FieldInfo, object> f in initialStatics)
+			f.Key.SetValue(null, f.Value is System.Collections.ICollection ? Activator.CreateInstance(f.Value.GetType()) : f.Value);
+		GameScenes.Register();
+	}
+
+	static List<KeyValuePair<FieldInfo, object>> SnapshotStatics()
+	{
+		List<KeyValuePair<FieldInfo, object>> list = new List<KeyValuePair<FieldInfo, object>>();
 		foreach (Type t in typeof(GameInfo).Assembly.GetTypes())
 		{
-			if (t.IsGenericTypeDefinition || t.Name.Contains("<") || (t.Namespace ?? "").StartsWith("UnityEngine")) continue;
-			FieldInfo[] fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral).ToArray();
-			if (t.TypeInitializer != null && !fields.Any(f => f.IsInitOnly)) t.TypeInitializer.Invoke(null, null);
-			else foreach (FieldInfo f in fields.Where(f => !f.IsInitOnly)) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.IsGenericTypeDefinition || (t.Namespace ?? "").StartsWith("UnityEngine")) continue;
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) list.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
 		}
-		GameScenes.Register();
+		return list;
 	}
 
 	/// <summary>Starts at the splash and runs until the lobby stands.</summary>
