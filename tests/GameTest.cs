@@ -75,6 +75,7 @@ public abstract class GameTest : IDisposable
 		EngineHost.Reset();
 		foreach (KeyValuePair<FieldInfo, object> f in initialStatics)
 			f.Key.SetValue(null, f.Value is System.Collections.ICollection ? Activator.CreateInstance(f.Value.GetType()) : f.Value);
+		UnityEngine.Random.InitState(1);
 		GameScenes.Register();
 	}
 
