@@ -42,6 +42,8 @@ public class StackSpawner : MonoBehaviour
         // The bird spawns under the swinging spawn point. OnBirdDropStart moves it under the
         // spawner when it drops, so it stops following the swing.
         readyBird = MWPoolManager.Spawn(name, trSpawnPos, -1.0f).GetComponent<DropBase>();
+        // A pooled bird comes back with the listeners of its last round; they are dropped first.
+        readyBird.Clear();
         readyBird.OnDropStart += OnBirdDropStart;
         readyBird.Spawn();
 
