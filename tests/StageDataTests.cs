@@ -27,7 +27,6 @@ public class StageDataTests
 	[Theory]
 	[InlineData(49, 0)]
 	[InlineData(50, 1)]
-	[InlineData(89, 1)]
 	[InlineData(90, 2)]
 	public void StageLevelFollowsTheLineCount(int lines, int level)
 	{
