@@ -14,11 +14,7 @@ namespace BestHTTP
     public enum HTTPMethods
     {
         Get,
-        Head,
         Post,
-        Put,
-        Delete,
-        Patch,
     }
 
     public enum HTTPRequestStates
@@ -43,6 +39,9 @@ namespace BestHTTP
             Timeout = System.Threading.Timeout.InfiniteTimeSpan,
         };
 
+        private static readonly TimeSpan timeout = TimeSpan.FromSeconds(60);
+        private readonly Uri uri;
+        private readonly HTTPMethods methodType;
         private readonly OnRequestFinishedDelegate callback;
         private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         private volatile HTTPRequestStates state = HTTPRequestStates.Initial;
@@ -51,17 +50,10 @@ namespace BestHTTP
 
         public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
         {
-            Uri = uri;
-            MethodType = methodType;
+            this.uri = uri;
+            this.methodType = methodType;
             this.callback = callback;
         }
-
-        public Uri Uri { get; private set; }
-
-        public HTTPMethods MethodType { get; private set; }
-
-        /// <summary>Time allowed for the whole request, connecting included.</summary>
-        public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(60);
 
         public HTTPRequestStates State
         {
@@ -73,9 +65,6 @@ namespace BestHTTP
         {
             get { return response; }
         }
-
-        /// <summary>What made the last send fail, if it did.</summary>
-        public Exception Exception { get; private set; }
 
         public void AddField(string fieldName, string value)
         {
@@ -89,7 +78,6 @@ namespace BestHTTP
 
             int thisAttempt = Interlocked.Increment(ref attempt);
             response = null;
-            Exception = null;
             state = HTTPRequestStates.Queued;
 
             List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
@@ -101,23 +89,22 @@ namespace BestHTTP
         {
             HTTPResponse answer = null;
             HTTPRequestStates end;
-            Exception failure = null;
 
-            using (CancellationTokenSource timeout = new CancellationTokenSource(Timeout))
+            using (CancellationTokenSource cancel = new CancellationTokenSource(timeout))
             {
                 try
                 {
                     state = HTTPRequestStates.Processing;
-                    using (HttpRequestMessage message = new HttpRequestMessage(ToHttpMethod(MethodType), Uri))
+                    using (HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(methodType.ToString().ToUpperInvariant()), uri))
                     {
-                        if (form.Count > 0 && MethodType != HTTPMethods.Get && MethodType != HTTPMethods.Head)
+                        if (methodType == HTTPMethods.Post)
                         {
                             message.Content = new FormUrlEncodedContent(form);
                         }
 
-                        using (HttpResponseMessage reply = await client.SendAsync(message, timeout.Token).ConfigureAwait(false))
+                        using (HttpResponseMessage reply = await client.SendAsync(message, cancel.Token).ConfigureAwait(false))
                         {
-                            string text = await reply.Content.ReadAsStringAsync(timeout.Token).ConfigureAwait(false);
+                            string text = await reply.Content.ReadAsStringAsync(cancel.Token).ConfigureAwait(false);
                             answer = new HTTPResponse((int)reply.StatusCode, text);
                         }
                     }
@@ -125,8 +112,7 @@ namespace BestHTTP
                 }
                 catch (Exception e)
                 {
-                    failure = e;
-                    if (timeout.IsCancellationRequested)
+                    if (cancel.IsCancellationRequested)
                     {
                         end = HTTPRequestStates.TimedOut;
                     }
@@ -147,7 +133,6 @@ namespace BestHTTP
                 return;
             }
 
-            Exception = failure;
             response = answer;
             state = end;
             HTTPRequestDispatcher.Enqueue(this);
@@ -172,35 +157,22 @@ namespace BestHTTP
             }
             return false;
         }
-
-        private static HttpMethod ToHttpMethod(HTTPMethods method)
-        {
-            switch (method)
-            {
-                case HTTPMethods.Get: return HttpMethod.Get;
-                case HTTPMethods.Head: return HttpMethod.Head;
-                case HTTPMethods.Put: return HttpMethod.Put;
-                case HTTPMethods.Delete: return HttpMethod.Delete;
-                case HTTPMethods.Patch: return HttpMethod.Patch;
-                default: return HttpMethod.Post;
-            }
-        }
     }
 
     public class HTTPResponse
     {
+        private readonly int statusCode;
+
         internal HTTPResponse(int statusCode, string dataAsText)
         {
-            StatusCode = statusCode;
+            this.statusCode = statusCode;
             DataAsText = dataAsText;
         }
-
-        public int StatusCode { get; private set; }
 
         /// <summary>A 2xx status, or 304 Not Modified.</summary>
         public bool IsSuccess
         {
-            get { return (StatusCode >= 200 && StatusCode < 300) || StatusCode == 304; }
+            get { return (statusCode >= 200 && statusCode < 300) || statusCode == 304; }
         }
 
         public string DataAsText { get; private set; }
