@@ -323,7 +323,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.objectName, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			g.tag = src.tag;
-			g.layer = src.layer;
 			g.active = src.activeSelf;
 			Transform t = g.transform, st = src.transform;
 			t.localPosition = st.localPosition;

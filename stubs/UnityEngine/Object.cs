@@ -12,8 +12,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 
-	public enum HideFlags { None = 0 }
-
 	public class Object
 	{
 		static int nextId;
@@ -57,7 +55,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool active = true;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -78,7 +75,6 @@ namespace UnityEngine
 		{
 			get { return active && !destroyed && ((object)transformField.parent == null || transformField.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -119,13 +115,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components) if (!c.destroyed && c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			T own = GetComponent<T>();
@@ -165,7 +154,6 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public bool isActiveAndEnabled { get { return isEnabled && go.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
@@ -238,8 +226,6 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while ((object)t.parentField != null) t = t.parentField; return t; } }
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public Transform Find(string childName)
@@ -262,8 +248,6 @@ namespace UnityEngine
 		}
 
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
-
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 translation) { position = position + rotation * translation; }
 
@@ -293,11 +277,8 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition;
-		public Vector2 sizeDelta;
 		public Vector2 anchorMin;
 		public Vector2 anchorMax;
-		public Vector2 offsetMin;
 		public Vector2 offsetMax;
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 	}
 }

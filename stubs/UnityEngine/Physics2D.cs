@@ -12,8 +12,7 @@ namespace UnityEngine
 		public bool simulated = true;
 		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 		public bool useFullKinematicContacts;
-		public float gravityScale = 1f;
-		public Vector2 velocity;
+		internal Vector2 velocity;
 	}
 
 	public class Collider2D : Behaviour
@@ -49,7 +48,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
+		static readonly Vector2 gravity = new Vector2(0, -9.81f);
 		const float Touching = 0.005f;
 		static HashSet<long> contacts = new HashSet<long>();
 
@@ -116,7 +115,7 @@ namespace UnityEngine
 
 		static void Fall(Rigidbody2D rb, List<Collider2D> live, float dt)
 		{
-			rb.velocity = rb.velocity + gravity * (rb.gravityScale * dt);
+			rb.velocity = rb.velocity + gravity * dt;
 			Transform t = rb.transform;
 			t.position = t.position + (Vector3)(rb.velocity * dt);
 			float lift = 0;

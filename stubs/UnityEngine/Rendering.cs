@@ -68,14 +68,11 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters[name] = false; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; Debug.Log("AudioSource.Play :: " + name); }
-		public void Stop() { isPlaying = false; }
+		public void Play() { Debug.Log("AudioSource.Play :: " + name); }
 	}
 }

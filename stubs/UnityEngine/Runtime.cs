@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)EngineHost.time; } }
 		public static float deltaTime { get { return EngineHost.deltaTime; } }
-		public static int frameCount { get { return EngineHost.frameCount; } }
 	}
 
 	public static class Input
@@ -117,10 +116,8 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) ? Convert.ToInt32(v) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) ? Convert.ToSingle(v) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Prefs.TryGetValue(key, out v) ? Convert.ToString(v) : defaultValue; }
 	}
 
@@ -148,7 +145,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; private set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		internal void Done() { isDone = true; }
 	}
 }

@@ -27,21 +27,17 @@ namespace UnityEngine.Events
 			}
 			return copy;
 		}
-
-		public void RemoveAllListeners() { listeners.Clear(); }
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() { foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)(); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg); }
 	}
 }
@@ -61,24 +57,19 @@ namespace UnityEngine.UI
 		public Color color { get; set; } = Color.white;
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text { get; set; } = string.Empty;
 		public Font font { get; set; }
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
 		public float fillAmount { get; set; } = 1f;
 	}
 
-	public class Selectable : UIBehaviour
-	{
-		public bool interactable { get; set; } = true;
-	}
+	public class Selectable : UIBehaviour { }
 
 	public class Button : Selectable
 	{
