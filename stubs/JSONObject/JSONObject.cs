@@ -52,11 +52,6 @@ public class JSONObject
         Set(name, new JValue(double.Parse(value.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture)));
     }
 
-    public void AddField(string name, bool value)
-    {
-        Set(name, new JValue(value));
-    }
-
     public void AddField(string name, JSONObject value)
     {
         Set(name, value == null ? JValue.CreateNull() : value.token);
