@@ -61,11 +61,8 @@ namespace UnityEngine
 			return rb == null || rb.simulated;
 		}
 
-		static bool Overlap(Collider2D a, Collider2D b, float margin)
+		static bool Overlap(Vector2 amin, Vector2 amax, Vector2 bmin, Vector2 bmax, float margin)
 		{
-			Vector2 amin, amax, bmin, bmax;
-			a.Box(out amin, out amax);
-			b.Box(out bmin, out bmax);
 			return amin.x < bmax.x + margin && bmin.x < amax.x + margin && amin.y < bmax.y + margin && bmin.y < amax.y + margin;
 		}
 
@@ -79,17 +76,22 @@ namespace UnityEngine
 				Rigidbody2D rb = c as Rigidbody2D;
 				if (rb != null && !rb.destroyed && rb.simulated && rb.bodyType == RigidbodyType2D.Dynamic && rb.gameObject.activeInHierarchy) bodies.Add(rb);
 			}
-			foreach (Rigidbody2D rb in bodies) Fall(rb, live, dt);
+			// Each collider's body, once a frame; falling moves the boxes, not who they belong to.
+			Rigidbody2D[] owner = new Rigidbody2D[live.Count];
+			for (int i = 0; i < live.Count; i++) owner[i] = live[i].attachedRigidbody;
+			foreach (Rigidbody2D rb in bodies) Fall(rb, live, owner, dt);
 
+			Vector2[] min = new Vector2[live.Count], max = new Vector2[live.Count];
+			for (int i = 0; i < live.Count; i++) live[i].Box(out min[i], out max[i]);
 			HashSet<long> now = new HashSet<long>();
 			List<Collider2D[]> begun = new List<Collider2D[]>();
 			for (int i = 0; i < live.Count; i++)
 			{
 				for (int j = i + 1; j < live.Count; j++)
 				{
+					Rigidbody2D ra = owner[i], rb = owner[j];
+					if ((ra == null && rb == null) || (ra != null && (object)ra == rb) || !Overlap(min[i], max[i], min[j], max[j], Touching)) continue;
 					Collider2D a = live[i], b = live[j];
-					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if ((ra == null && rb == null) || (ra != null && (object)ra == rb) || !Overlap(a, b, Touching)) continue;
 					long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 					now.Add(key);
 					if (!contacts.Contains(key)) begun.Add(new[] { a, b });
@@ -113,24 +115,24 @@ namespace UnityEngine
 			}
 		}
 
-		static void Fall(Rigidbody2D rb, List<Collider2D> live, float dt)
+		static void Fall(Rigidbody2D rb, List<Collider2D> live, Rigidbody2D[] owner, float dt)
 		{
 			rb.velocity = rb.velocity + gravity * dt;
 			Transform t = rb.transform;
 			t.position = t.position + (Vector3)(rb.velocity * dt);
 			float lift = 0;
-			foreach (Collider2D own in live)
+			for (int i = 0; i < live.Count; i++)
 			{
-				if (own.isTrigger || (object)own.attachedRigidbody != rb) continue;
+				if (live[i].isTrigger || (object)owner[i] != rb) continue;
 				Vector2 omin, omax;
-				own.Box(out omin, out omax);
-				foreach (Collider2D other in live)
+				live[i].Box(out omin, out omax);
+				for (int j = 0; j < live.Count; j++)
 				{
-					if (other.isTrigger || (object)other.attachedRigidbody == rb || !Overlap(own, other, 0)) continue;
+					if (live[j].isTrigger || (object)owner[j] == rb) continue;
 					Vector2 min, max;
-					other.Box(out min, out max);
+					live[j].Box(out min, out max);
 					// Only a landing from above is resolved: the body is lifted onto the other's top.
-					if ((omin.y + omax.y) / 2f > (min.y + max.y) / 2f && max.y - omin.y > lift) lift = max.y - omin.y;
+					if (Overlap(omin, omax, min, max, 0) && (omin.y + omax.y) / 2f > (min.y + max.y) / 2f && max.y - omin.y > lift) lift = max.y - omin.y;
 				}
 			}
 			if (lift > 0)
