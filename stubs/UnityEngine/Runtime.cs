@@ -56,10 +56,12 @@ namespace UnityEngine
 				string path = Environment.GetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH");
 				if (string.IsNullOrEmpty(path))
 					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin", "Game");
-				Directory.CreateDirectory(path);
+				if (path != createdPath) { Directory.CreateDirectory(path); createdPath = path; }
 				return path.TrimEnd('/');
 			}
 		}
+
+		static string createdPath;
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL :: " + url); }
 	}
