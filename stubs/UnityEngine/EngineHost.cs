@@ -19,7 +19,7 @@ namespace UnityEngine
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
-		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
 		static string pendingScene;
 		static Vector2? pendingTap;
 		static int suppressAwake;
@@ -228,7 +228,7 @@ namespace UnityEngine
 		internal static void Send(Component target, string message, params object[] args)
 		{
 			Type type = target.GetType();
-			string key = type.FullName + "." + message + "/" + args.Length;
+			(Type, string, int) key = (type, message, args.Length);
 			MethodInfo method;
 			if (!messages.TryGetValue(key, out method))
 			{
