@@ -96,9 +96,8 @@ public class BirdListCell : MonoBehaviour
     {
         // State changes before SetData so the unlocked image and the Singing button come up.
         birdGameData.shopState = BirdShopState.Use;
-        GameInfo.userCoin -= birdGameData.price;
-        // This also saves the coin balance.
-        LobbyUIManager.RefreshUserCoin();
+        // This also saves the coin balance and redoes the song purchase buttons.
+        LobbyUIManager.AddCoin(-birdGameData.price);
 
         GameDataManager.ChangeBirdStateData(birdGameData);
 

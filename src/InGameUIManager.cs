@@ -115,6 +115,8 @@ public class InGameUIManager : MonoBehaviour {
 
 	public void StartInfinityMode()
     {
+		// The song's coins were paid at the clear; endless mode counts its own from zero.
+		playCoin = 0;
 		textSongName.text = MWLocalize.GetData("SB_title_infinite");
         animatorSongName.SetInteger("IntroState", 0);
         animatorSongName.SetTrigger("StateTrigger");
