@@ -83,27 +83,27 @@ public class GameClassTests : GameTest
 	}
 
 	[Fact]
-	public void LogsQueuedOfflineAreSentInOrderOnceVerified()
+	public void LogsMadeOfflineWaitAndAreSentInOrderOnceTheServerAnswers()
 	{
+		StopServer();
 		LoadPersistent();
-		InternetReachabilityVerifier verifier = Get<InternetReachabilityVerifier>();
 		Protocol_Set protocol = Get<Protocol_Set>();
-		verifier.status = InternetReachabilityVerifier.Status.Offline;
+		for (int i = 0; i < 100 && IRVManager.CurrentNetStatus != InternetReachabilityVerifier.Status.Offline; i++) { Thread.Sleep(10); EngineHost.Step(); }
 		Assert.Equal(InternetReachabilityVerifier.Status.Offline, IRVManager.CurrentNetStatus);
 
 		GameDataManager.SendLogUserPlayCount(1);
 		GameDataManager.SendLogUserPurchaseIngame(2);
 		Run(0.5f);
-		Assert.Empty(Posts());
 		Assert.Equal(2, protocol.Reservation_Protocol.Count);
 
-		verifier.status = InternetReachabilityVerifier.Status.NetVerified;
-		List<string> posts = Posts(2);
-		Assert.Equal(2, posts.Count);
+		StartServer();
+		List<string> posts = Posts();
+		for (int i = 0; i < 100 && posts.Count < 2; i++, posts = Posts()) { Thread.Sleep(20); Run(0.1f); }
+		Assert.Equal(InternetReachabilityVerifier.Status.NetVerified, IRVManager.CurrentNetStatus);
 		Assert.Contains("\"cmd\":\"user_play_count\"", posts[0]);
 		Assert.Contains("\"cmd\":\"user_purchase_ingame\"", posts[1]);
 		Assert.Contains("\"index\":2", posts[1]);
-		Run(0.3f);
+		Run(0.5f);
 		Assert.Empty(protocol.Reservation_Protocol);
 	}
 }

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,58 +15,68 @@ using Xunit;
 
 /// <summary>
 /// Each test starts the game as a fresh process would: its own persistent data folder, no objects,
-/// the game's statics at their initial values, the log captured, and a listener on this machine
-/// that GAME_SERVER_URL points at, recording each posted command.
+/// the game's statics at their initial values, the log captured, and its own listener on this
+/// machine that GAME_SERVER_URL points at, recording each posted command.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-	static readonly HttpListener listener = new HttpListener();
-	static readonly List<string> posts = new List<string>();
-	static readonly string serverUrl;
 	static readonly List<KeyValuePair<FieldInfo, object>> initialStatics = SnapshotStatics();
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
-
-	static GameTest()
-	{
-		for (int port = 18000 + Environment.ProcessId % 1000; ; port++)
-		{
-			try { listener.Prefixes.Add(serverUrl = "http://127.0.0.1:" + port + "/"); listener.Start(); break; }
-			catch (HttpListenerException) { listener.Prefixes.Clear(); }
-		}
-		new Thread(Serve) { IsBackground = true }.Start();
-	}
-
-	static void Serve()
-	{
-		while (true)
-		{
-			HttpListenerContext context = listener.GetContext();
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			lock (posts) posts.Add(WebUtility.UrlDecode(body.Substring(body.IndexOf('=') + 1)));
-			byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"success\":\"true\"}");
-			context.Response.OutputStream.Write(reply, 0, reply.Length);
-			context.Response.Close();
-		}
-	}
+	readonly List<string> posts = new List<string>();
+	readonly string serverUrl;
+	HttpListener listener;
 
 	protected GameTest()
 	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		serverUrl = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+		free.Stop();
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dataPath);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
 		Console.SetOut(log);
-		lock (posts) posts.Clear();
+		StartServer();
 		Restart();
 	}
 
 	public void Dispose()
 	{
-		// A post still on its way belongs to this test, not the next one.
-		Thread.Sleep(100);
+		StopServer();
 		EngineHost.Reset();
 		Console.SetOut(console);
 		Directory.Delete(dataPath, true);
+	}
+
+	/// <summary>Listens at GAME_SERVER_URL, answering every request and recording each POST's commands.</summary>
+	protected void StartServer()
+	{
+		HttpListener server = listener = new HttpListener();
+		server.Prefixes.Add(serverUrl);
+		server.Start();
+		new Thread(() => Serve(server)) { IsBackground = true }.Start();
+	}
+
+	/// <summary>Closes the listener: requests to GAME_SERVER_URL are refused.</summary>
+	protected void StopServer() { listener.Close(); }
+
+	void Serve(HttpListener server)
+	{
+		while (server.IsListening)
+		{
+			try
+			{
+				HttpListenerContext context = server.GetContext();
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				if (context.Request.HttpMethod == "POST")
+					lock (posts) posts.Add(WebUtility.UrlDecode(body.Substring(body.IndexOf('=') + 1)));
+				byte[] reply = System.Text.Encoding.UTF8.GetBytes("{\"success\":\"true\"}");
+				context.Response.OutputStream.Write(reply, 0, reply.Length);
+				context.Response.Close();
+			}
+			catch (Exception) { }
+		}
 	}
 
 	/// <summary>
@@ -122,11 +134,19 @@ public abstract class GameTest : IDisposable
 	protected string Log { get { return log.ToString(); } }
 
 	/// <summary>The posted commands, waiting up to a few seconds of real time for count of them.</summary>
-	protected static List<string> Posts(int count = 0)
+	protected List<string> Posts(int count = 0)
 	{
 		for (int i = 0; i < 100 && PostCount() < count; i++) { Thread.Sleep(50); EngineHost.Step(); }
 		lock (posts) return new List<string>(posts);
 	}
 
-	static int PostCount() { lock (posts) return posts.Count; }
+	int PostCount() { lock (posts) return posts.Count; }
+
+	/// <summary>A posted command with that cmd (and param value); fails when none was posted.</summary>
+	protected JObject Post(string cmd, string param = null, int value = 0)
+	{
+		JObject found = Posts().Select(JObject.Parse).FirstOrDefault(o => (string)o["cmd"] == cmd && (param == null || (int)o["params"][param] == value));
+		Assert.True(found != null, "no " + cmd + " posted" + (param == null ? "" : " with " + param + " " + value));
+		return found;
+	}
 }

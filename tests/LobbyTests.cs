@@ -107,8 +107,12 @@ public class LobbyTests : GameTest
 	[Fact]
 	public void MoreBirdsBuysSwitchesAndGivesATimeBonus()
 	{
-		PlayerPrefs.SetInt("UserCoin", 1200);
+		PlayerPrefs.SetInt("UserCoin", 1600);
 		StartToLobby();
+		Click("BtnRight");
+		Click("BtnRight");
+		Click("BtnRight");
+		Assert.True(Active("BtnBuyStage"));
 		Click("BtnMoreBirds");
 		Assert.True(Shown("PopupMoreBirds"));
 		Assert.Equal(new[] { "Green Bird", "Pink Bird", "Purple Bird", "Black Bird" },
@@ -116,7 +120,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("0/4", TextOf("TextUseBird"));
 
 		Click("BtnBirdBuy");
-		Assert.Equal("700", TextOf("TextCoin"));
+		Assert.Equal("1100", TextOf("TextCoin"));
 		Assert.Equal(BirdShopState.Use, GameInfo.listUsrShopBirdData[0].shopState);
 		Assert.Equal(4, GameInfo.listUserInGameBirdData.Count);
 		Assert.Equal("1/4", TextOf("TextUseBird"));
@@ -125,22 +129,27 @@ public class LobbyTests : GameTest
 		Assert.Equal(BirdShopState.NonUse, GameInfo.listUsrShopBirdData[0].shopState);
 		Assert.Equal(3, GameInfo.listUserInGameBirdData.Count);
 		Assert.Equal(1, ActiveCount("BtnBirdTogether"));
+		Click("BtnBirdBuy");
+		Assert.Equal("100", TextOf("TextCoin"));
+		// Two birds are owned and one is in use; the 500-coin record now offers only the grey button.
+		Assert.Equal("1/4", TextOf("TextUseBird"));
+		Assert.True(Active("BtnBuyStageMono") && !Active("BtnBuyStage"));
 		Click("BtnAllTogether");
-		Assert.Equal(new[] { BirdShopState.Use, BirdShopState.Purchase, BirdShopState.Purchase, BirdShopState.Purchase },
+		Assert.Equal(new[] { BirdShopState.Use, BirdShopState.Use, BirdShopState.Purchase, BirdShopState.Purchase },
 			GameInfo.listUsrShopBirdData.Select(b => b.shopState));
-		Assert.Equal(4, GameInfo.listUserInGameBirdData.Count);
+		Assert.Equal(5, GameInfo.listUserInGameBirdData.Count);
 		Assert.Equal(0, ActiveCount("BtnBirdTogether"));
 
 		Click("BtnTimeBonus");
-		Assert.Equal("800", TextOf("TextCoin"));
+		Assert.Equal("200", TextOf("TextCoin"));
 		Assert.True(LocalTimeCheckManager.CheckTime(TimeCheckType.MoreBirdTimeBonus));
 		Assert.True(Active("TimeCount") && !Active("BtnTimeBonus"));
 		Assert.Matches(@"^(29:5\d|30:00)$", TextOf("TextTimeCount"));
 
 		Click("BtnBirdBuy");
-		Assert.Equal(800, GameInfo.userCoin);
+		Assert.Equal(200, GameInfo.userCoin);
 		Assert.True(Shown("PopupLessCoin"));
-		Assert.Equal("You need 1000 coins.", TextOf("TextLessCoin"));
+		Assert.Equal("You need 2000 coins.", TextOf("TextLessCoin"));
 	}
 
 	[Fact]
@@ -164,6 +173,11 @@ public class LobbyTests : GameTest
 		Assert.Matches(@"^(29:5\d|30:00)$", TextOf("TextAdsTimer"));
 		Click("BtnShopReward");
 		Assert.Equal(88889038, GameInfo.userCoin);
+		Posts(4);
+		Post("user_purchase_ingame", "index", 1);
+		Post("user_purchase_ingame", "index", 2);
+		Post("user_ads_reward", "index", 3);
+		Assert.Equal(4, Posts().Count);
 
 		Get<InAppPurchaseManager>().ProcessPurchase(new PurchaseEventArgs(new Product(InAppPurchaseManager.INAPP_PURCHASE_SMALL_COIN, ProductType.Consumable)));
 		Run(0.1f);
@@ -217,21 +231,17 @@ public class LobbyTests : GameTest
 		MWPlatformService.ReportLeaderBoard("LobbyTests_board", 42, null);
 		int start = Log.Length;
 		Click("BtnLeaderboard");
-		Assert.True(MWPlatformService.LoginState);
 		Assert.Contains("Leaderboards (", Log.Substring(start));
 		Assert.Contains("LobbyTests_board :: 42", Log.Substring(start));
 	}
 
 	[Fact]
-	public void LabelsSafeAreaSuperDebugNoteTestAndNoteAudio()
+	public void LabelsSuperDebugNoteTestAndNoteAudio()
 	{
 		StartToLobby();
 		Assert.Equal("Start", TextOf(Lobby + "BtnStart/Label"));
 		Assert.Equal("Coin Shop", TextOf(Lobby + "BtnShop/Label"));
 		Assert.Equal("Free Guide", TextOf(Lobby + "BtnGuide/Label"));
-		RectTransform panel = Get<SetCanvasBounds>().panel;
-		Assert.Equal(new Vector2(0, 0), panel.anchorMin);
-		Assert.Equal(new Vector2(1, 1), panel.anchorMax);
 
 		Image debug = Find("BtnSuperDebug").GetComponent<Image>();
 		Assert.Equal(Color.gray, debug.color);

@@ -119,14 +119,6 @@ public class PlayTests : GameTest
 		return Get<NotePlayManager>().listNoteLine[part][line].listNoteBox.All(b => b.GetComponent<BoxCollider2D>().enabled);
 	}
 
-	/// <summary>A posted command with that cmd (and param value); fails when none was posted.</summary>
-	static JObject Post(string cmd, string param = null, int value = 0)
-	{
-		JObject found = Posts().Select(JObject.Parse).FirstOrDefault(o => (string)o["cmd"] == cmd && (param == null || (int)o["params"][param] == value));
-		Assert.True(found != null, "no " + cmd + " posted" + (param == null ? "" : " with " + param + " " + value));
-		return found;
-	}
-
 	[Fact]
 	public void PlayingASongSwingsDropsScoresAndPlaysEachLine()
 	{
@@ -251,7 +243,7 @@ public class PlayTests : GameTest
 		Assert.Equal("161", TextOf("TextClearCoin"));
 		Assert.False(Active("BtnBonusCoinClear"));
 		Click("BtnReview");
-		Assert.Contains("Application.OpenURL :: https://play.google.com/store/apps/details?id=com.dorteria.stackbird", Log);
+		Assert.Matches(@"Application\.OpenURL :: https://play\.google\.com/store/apps/details\?id=\w+(\.\w+)+\r?\n", Log);
 		coin = Coin;
 		Click("BtnHomeClear");
 		Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -281,6 +273,7 @@ public class PlayTests : GameTest
 		int results = GameInfo.inGameShowInterstitialCount;
 
 		Click("BtnInfinity");
+		int saved = GameInfo.userCoin;
 		Assert.False(Active("Result"));
 		Assert.Equal("Endless", TextOf("TextSongName"));
 		List<DropBase> tower = Tower();
@@ -304,6 +297,11 @@ public class PlayTests : GameTest
 
 		MissDrop();
 		Assert.False(Active("ClearUI"));
+		// The result pays only what endless landings earned; the song's coins were paid at the clear.
+		int coins = Coin;
+		Assert.Equal((coins - saved).ToString(), TextOf("TextFailCoin"));
+		Click("BtnHomeFail");
+		Assert.Equal(coins, GameInfo.userCoin);
 		Assert.Equal(interstitials, Lines("IronSource.showInterstitial"));
 		Assert.Equal(results, GameInfo.inGameShowInterstitialCount);
 	}

@@ -1,11 +1,10 @@
 // Stand-in for the Audio Toolkit's AudioController, the game's sound device: there is no sound
-// here, so Play and Stop log the audio item's id unless sound is muted; the global volume and the
-// mute switch are kept.
+// here, so Play and Stop log the audio item's id unless sound is muted; the mute switch is kept and
+// the global volume is taken and dropped.
 using UnityEngine;
 
 public class AudioController
 {
-    private static float globalVolume = 1f;
     private static bool muted;
 
     public static void Play(string audioID)
@@ -26,7 +25,6 @@ public class AudioController
 
     public static void SetGlobalVolume(float volume)
     {
-        globalVolume = volume;
     }
 
     public static void MuteSound(bool mute)

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: listens on http://127.0.0.1:<port>/ (port from the first
 // argument, 8080 by default), prints the "commands" form field of each POST on one line and
-// answers {"success":"true"}. Runs until it is killed.
+// answers {"success":"true"} to every request, the network check's GET included. Runs until it is
+// killed.
 using System;
 using System.IO;
 using System.Net;

@@ -87,7 +87,7 @@ public class IronSource
         Debug.Log("IronSource.showRewardedVideo");
         IronSourceEvents.RaiseRewardedVideoAdOpened();
         IronSourceEvents.RaiseRewardedVideoAdStarted();
-        IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1));
+        IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement());
         IronSourceEvents.RaiseRewardedVideoAdClosed();
     }
 
@@ -117,8 +117,6 @@ public class IronSourceConfig
 {
     private static readonly IronSourceConfig instance = new IronSourceConfig();
 
-    private bool clientSideCallbacks;
-
     public static IronSourceConfig Instance
     {
         get { return instance; }
@@ -126,7 +124,6 @@ public class IronSourceConfig
 
     public void setClientSideCallbacks(bool status)
     {
-        clientSideCallbacks = status;
     }
 }
 
@@ -182,21 +179,6 @@ public class IronSourceError
 
 public class IronSourcePlacement
 {
-    private readonly string placementName;
-    private readonly string rewardName;
-    private readonly int rewardAmount;
-
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        this.placementName = placementName;
-        this.rewardName = rewardName;
-        this.rewardAmount = rewardAmount;
-    }
-
-    public override string ToString()
-    {
-        return placementName + " : " + rewardName + " : " + rewardAmount;
-    }
 }
 
 /// <summary>Delivers the service's posted messages on the next game frame.</summary>

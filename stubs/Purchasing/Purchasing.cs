@@ -178,12 +178,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductCollection
     {
-        private readonly List<Product> all;
-
-        public ProductCollection(IEnumerable<Product> products)
-        {
-            all = new List<Product>(products);
-        }
+        private readonly List<Product> all = new List<Product>();
 
         public Product WithID(string id)
         {

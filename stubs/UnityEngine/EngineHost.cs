@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop: the host's one class (register scene builders, step a frame,
 // deliver a tap, send OnApplicationPause, find objects), plus the lifecycle it runs as Unity does:
 // Awake on activation (deferred until a scene or a clone is wired), Start before the first Update,
-// messages found by name, coroutines, scene loads at the next frame, Instantiate and Destroy.
+// messages found by name, coroutines, scene loads at the next frame and Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -202,17 +202,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void DestroyObject(Object obj)
+		internal static void DestroyObject(GameObject go)
 		{
-			if (ReferenceEquals(obj, null) || obj.destroyed) return;
-			Component comp = obj as Component;
-			if (comp != null && !(comp is Transform))
-			{
-				comp.destroyed = true;
-				comp.go.components.Remove(comp);
-				return;
-			}
-			GameObject go = obj as GameObject ?? comp.gameObject;
+			if (go.destroyed) return;
 			List<GameObject> sub = Subtree(go);
 			Transform p = go.transform.parent;
 			if ((object)p != null) p.children.Remove(go.transform);
@@ -264,11 +256,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(GameObject go)
-		{
-			foreach (Coroutine co in coroutines) if (co.owner.go == go) co.done = true;
-		}
-
 		static void Advance(Coroutine co)
 		{
 			while (!co.done)
@@ -298,7 +285,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Instantiate
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) return original;
@@ -312,7 +299,6 @@ namespace UnityEngine
 				copy.objectName = source.objectName + "(Clone)";
 				foreach (KeyValuePair<Object, Object> p in pairs)
 					if (!(p.Key is Transform)) CopyFields(p.Key, p.Value, map, 0);
-				if ((object)parent != null) copy.transform.SetParent(parent, false);
 			}
 			finally { suppressAwake--; }
 			if (suppressAwake == 0) FlushAwake();

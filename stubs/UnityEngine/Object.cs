@@ -1,5 +1,5 @@
-// Stand-in for Unity's object model: Object (Unity's null rule, Instantiate, DontDestroyOnLoad,
-// Destroy), GameObject, Component, Behaviour, MonoBehaviour (coroutines), Transform and RectTransform,
+// Stand-in for Unity's object model: Object (Unity's null rule, Instantiate, DontDestroyOnLoad),
+// GameObject, Component, Behaviour, MonoBehaviour (coroutines), Transform and RectTransform,
 // and the inspector attributes. Lifecycle and frames are run by EngineHost.
 using System;
 using System.Collections;
@@ -35,17 +35,13 @@ namespace UnityEngine
 		public override int GetHashCode() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent); }
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? ((Component)target).gameObject;
 			go.transform.root.gameObject.keepOnLoad = true;
 		}
-
-		public static void Destroy(Object obj) { EngineHost.DestroyObject(obj); }
 	}
 
 	public sealed class GameObject : Object
@@ -55,8 +51,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool active = true;
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] types)
 		{
@@ -69,7 +63,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformField; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
 		{
@@ -136,9 +129,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transformField; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = transform; (object)t != null; t = t.parent)
@@ -178,7 +169,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(go); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -214,8 +204,6 @@ namespace UnityEngine
 			get { return (object)parentField == null ? localRot : parentField.rotation * localRot; }
 			set { localRot = (object)parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale
 		{

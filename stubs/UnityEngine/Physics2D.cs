@@ -40,10 +40,8 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Collider2D otherCollider;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics2D
@@ -109,8 +107,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					EngineHost.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-					EngineHost.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+					EngineHost.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b });
+					EngineHost.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a });
 				}
 			}
 		}

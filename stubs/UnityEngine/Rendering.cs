@@ -43,7 +43,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
 	}
 
@@ -65,14 +64,11 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetTrigger(string name) { parameters[name] = true; }
 	}
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public void Play() { Debug.Log("AudioSource.Play :: " + name); }
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
@@ -130,18 +129,15 @@ namespace UnityEngine
 	public class WWW
 	{
 		public readonly byte[] bytes;
-		public readonly string error;
 
 		public WWW(string url)
 		{
 			int at = url.IndexOf("!/assets/", StringComparison.Ordinal);
-			string path = at >= 0 ? Application.streamingAssetsPath + "/" + url.Substring(at + 9) : url.Replace("file://", string.Empty);
+			string path = Application.streamingAssetsPath + "/" + url.Substring(at + 9);
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-			else error = "file not found: " + path;
 		}
 
 		public bool isDone { get { return true; } }
-		public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -171,7 +167,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string userName { get; }
 		void Authenticate(Action<bool> callback);
 	}
 }
@@ -189,11 +184,10 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; set; }
-			public string userName { get { return "LocalPlayer"; } }
 			public void Authenticate(Action<bool> callback)
 			{
 				authenticated = true;
-				Debug.Log("Social: signed in as " + userName);
+				Debug.Log("Social: signed in as LocalPlayer");
 				if (callback != null) callback(true);
 			}
 		}
