@@ -30,6 +30,7 @@ public class BackgroundMoveController : MonoBehaviour
     float checkDownTileHeight;
 
     public void Init() {
+        currentTileIndex = -1;
         isUpScroll = true;
         maxTileCount = listBgTile.Count;
 

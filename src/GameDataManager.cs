@@ -434,6 +434,10 @@ public class GameDataManager : MonoBehaviour {
 		if( saveData != null ) {
 			for( int a = 0 ; a < GameInfo.listStageData.Count ; a++ ) {
 				StageData data = GameInfo.listStageData[a];
+				if( !saveData.ContainsKey( data.type ) ) {
+					saveData.Add( data.type , new StageSaveData() );
+					saveData[data.type].SetData( 0f , 0 , true , (int)data.type > 1 , listStageData[a].price , listStageData[a].infiniyCoinBonusRate , listStageData[a].localizeId );
+				}
 				MWLog.Log( "$$$ :: " + saveData[data.type].achievementRate );
 
 				data.SetAchievemet( saveData[data.type].achievementRate );
@@ -467,8 +471,9 @@ public class GameDataManager : MonoBehaviour {
 		} else if ( listUsrShopBirdData.Count == listShopBirdGameData.Count ) {
 			MWLog.Log( "@@@@ SetUserAllBird - 2" );
 			GameInfo.listUsrShopBirdData = listUsrShopBirdData;
-		} else if ( listUsrShopBirdData.Count < listShopBirdGameData.Count ) {
+		} else {
 			MWLog.Log( "@@@@ SetUserAllBird - 3" );
+			listUsrShopBirdData.RemoveAll( ( BirdGameData ubd ) => !listShopBirdGameData.Exists( ( BirdGameData bd ) => bd.name == ubd.name ) );
 			List<BirdGameData> appendBirdData = new List<BirdGameData>();
 
 			foreach ( BirdGameData bd in listShopBirdGameData ) {

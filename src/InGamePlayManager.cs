@@ -193,6 +193,7 @@ public class InGamePlayManager : MonoBehaviour
         goTouchTab.SetActive(false);
 
         RemoveReadyBird();
+        stackSpawner.Init();
 
         CheckTouchTab();
 
@@ -682,6 +683,7 @@ public class InGamePlayManager : MonoBehaviour
             CheckTouchTab();
 
             var effectPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            effectPos.z = 0.0f;
             var effectEffect = MWPoolManager.Spawn("touch", null, 1.2f);
             effectEffect.position = effectPos;
         }

@@ -99,6 +99,7 @@ public class InGameUIManager : MonoBehaviour {
 	public void AddScore(int add)
     {
 		ingameScore += add;
+		textScore.text = string.Format("{0}", ingameScore);
     }
 
 	public void SetAchievementGauge(float rate)

@@ -44,7 +44,7 @@ public class LPInfo : MonoBehaviour
 
     public void SetLock(bool isLock)
     {
-        goLock.SetActive(!isLock);
+        goLock.SetActive(isLock);
     }
 
     public void Play()

@@ -121,7 +121,7 @@ public class LobbyUIManager : MonoBehaviour
             MWPlatformService.Init();
         }
 
-        imageSuperDebug.color = Color.gray;
+        imageSuperDebug.color = GameInfo.isSuperDebug ? Color.red : Color.gray;
     }
 
     private void RatationLp(LPInfo lp, float toAngle)
@@ -334,7 +334,7 @@ public class LobbyUIManager : MonoBehaviour
                 toIndex = 0;
             }
 
-            if (lpInfo.Id == listLpSprite.Count - 1)
+            if (lpInfo.Id == listLpInfo.Count - 1)
             {
                 lpInfo.SetCover(listLpSprite[leftLpIndex]);
                 lpInfo.SetLock(GameInfo.listStageData[leftLpIndex].StageLock);
@@ -456,6 +456,12 @@ public class LobbyUIManager : MonoBehaviour
 
     public void OnClickStageSelect()
     {
+        // The start button is refreshed only when the turn ends, so input waits for it.
+        if (isLpRotation)
+        {
+            return;
+        }
+
         // Pooled objects are returned before the scene changes.
         MWPoolManager.DespawnAll();
 

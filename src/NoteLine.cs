@@ -1,9 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
-/// Holds the NoteBoxes of one note line; in editor mode they are pooled objects under this
-/// transform, otherwise plain objects built in code.
+/// Holds the NoteBoxes of one note line: pooled objects under this transform, which in play mode
+/// start switched off.
 /// </summary>
 public class NoteLine : MonoBehaviour {
 
@@ -58,9 +59,9 @@ public class NoteLine : MonoBehaviour {
                 string name = data[i].name;
                 // Note times are stored as text; a time that is not a number makes float.Parse
                 // throw here.
-                float time = float.Parse(data[i].time);
+                float time = float.Parse(data[i].time, CultureInfo.InvariantCulture);
 
-				NoteBox box = new NoteBox();
+				NoteBox box = MWPoolManager.Spawn("NoteBox", trNoteLine, -1f).GetComponent<NoteBox>();
 				box.CreateNote(name, time);
 				box.Off();
 
@@ -128,7 +129,7 @@ public class NoteLine : MonoBehaviour {
 	void CreateObject(NoteData data, Transform parent = null)
 	{
 		string name = data.name;
-		float time = float.Parse(data.time);
+		float time = float.Parse(data.time, CultureInfo.InvariantCulture);
 
 		// Boxes are spawned under trNoteLine, which Awake sets, so this must run after Awake.
 		Transform trNote = MWPoolManager.Spawn("NoteBox", trNoteLine, -1f);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 // 노트 플레이바
@@ -128,8 +129,7 @@ public class NotePlayManager : MonoBehaviour {
 	// Clear All elements
 	public static void Clear()
     {
-        // Pooled objects are returned only when active; lines built with new in play mode are just
-        // emptied.
+        // Pooled objects are returned only when active.
         foreach (List<NoteLine> line in instance.listNoteLine)
         {
 			foreach (NoteLine info in line)
@@ -195,9 +195,9 @@ public class NotePlayManager : MonoBehaviour {
 			NoteData data = stageData[i];
 
 			// Preview duration is the latest note time in the data, parsed from text.
-			if (endPlayTime < float.Parse(stageData[i].time))
+			if (endPlayTime < float.Parse(stageData[i].time, CultureInfo.InvariantCulture))
             {
-				endPlayTime = float.Parse(stageData[i].time);
+				endPlayTime = float.Parse(stageData[i].time, CultureInfo.InvariantCulture);
             }
 
 
@@ -238,9 +238,8 @@ public class NotePlayManager : MonoBehaviour {
                 }
 				else
                 {
-					// In play mode lines are built with new instead of being spawned from the
-					// pool.
-					noteLine = new NoteLine();
+					// In play mode lines are spawned too, but left where the pool puts them.
+					noteLine = MWPoolManager.Spawn("NoteLine", null, -1f).GetComponent<NoteLine>();
                 }
 
 				NoteData[] lineData = notePartData[lineCount];

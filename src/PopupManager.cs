@@ -35,13 +35,15 @@ public class PopupManager : MonoBehaviour
         {
             if (data.type == type)
             {                
-                // Every listed popup is slid away, including the one about to be shown, whose Show
-                // then moves it back up.
+                // Every other listed popup is slid away; the one about to be shown only slides in.
                 if (instance.listPopupBase.Count > 0)
                 {
                     foreach (PopupBase p in instance.listPopupBase)
                     {
-                        p.StandByHide();
+                        if (p != data.popup)
+                        {
+                            p.StandByHide();
+                        }
                     }
                 }
 

@@ -39,7 +39,10 @@ public class PopupMoreBirds : PopupBase
     protected override void OnShow()
     {
         ShowShopBirdData();
+        // Shown again from under another popup, it is already subscribed; it subscribes once.
+        LocalTimeCheckManager.OnTimeTick -= OnTimeBonusTick;
         LocalTimeCheckManager.OnTimeTick += OnTimeBonusTick;
+        LocalTimeCheckManager.OnLocalTimeComplete -= OnTimeBonusComplete;
         LocalTimeCheckManager.OnLocalTimeComplete += OnTimeBonusComplete;
         // While the timer is running the countdown shows and the ad button is hidden; when it is
         // not, the reverse.

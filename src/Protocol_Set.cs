@@ -208,7 +208,7 @@ public class Protocol_Set : MonoBehaviour
     #region Universal Function
     /// <summary>
     /// Maps a finished request to 0 for success, 1 for a timeout of either kind and -1 for any
-    /// other failure; states not listed, such as Aborted, also return 0.
+    /// other failure, an aborted request among them.
     /// </summary>
     int Get_ErrorCode (HTTPRequest request)
     {
@@ -221,9 +221,12 @@ public class Protocol_Set : MonoBehaviour
                 {
                     error = 0;                  // OK
                     
-                    // Only a success forgets the tracked request, so a failed one stays in
+                    // Only the tracked request's own success forgets it, so a failed one stays in
                     // Sended_Protocol.
-                    Sended_Protocol = null;
+                    if (Sended_Protocol == request)
+                    {
+                        Sended_Protocol = null;
+                    }
                 } 
                 else 
                 {
@@ -233,6 +236,7 @@ public class Protocol_Set : MonoBehaviour
             
             // state is Error, Connection Timeout or Other.. something is wrong!
             case HTTPRequestStates.Error:
+            case HTTPRequestStates.Aborted:
                 error = -1;                     // Unknown....
                 break;
             case HTTPRequestStates.ConnectionTimedOut:

@@ -30,7 +30,7 @@ public class StackSpawner : MonoBehaviour
 
     /// <summary>
     /// The finale prefab replaces the requested name when isFinal is set. Each spawn adds the bird
-    /// to the list, including birds removed later through DeSpawn.
+    /// to the list, and DeSpawn takes it out again.
     /// </summary>
     public  DropBase    Spawn(string name, bool isFinal)
     {
@@ -55,6 +55,7 @@ public class StackSpawner : MonoBehaviour
     public  void    DeSpawn(DropBase bird)
     {
         bird.OnDropStart -= OnBirdDropStart;
+        listSpawnBase.Remove(bird);
         MWPoolManager.DeSpawn(bird.transform);
     }
 

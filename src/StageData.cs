@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -184,7 +185,7 @@ public class StageData  {
             {
                 foreach (NoteData data in notePart[j])
                 {
-                    float time = float.Parse(data.time);
+                    float time = float.Parse(data.time, CultureInfo.InvariantCulture);
                     if (partEndTime < time)
                     {
                         partEndTime = time;

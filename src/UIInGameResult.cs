@@ -119,6 +119,7 @@ public class UIInGameResult : MonoBehaviour {
             }
 
             resultCoin += GameUtil.GetLevelFirstClearCoin(GameInfo.inGameStageData);
+            textResultClearCoin.text = string.Format("{0}", resultCoin);
             textFirstClear.text = string.Format("{0}", GameUtil.GetLevelFirstClearCoin(GameInfo.inGameStageData));
             GameInfo.inGameStageData.SetFirstClear(false);
         }

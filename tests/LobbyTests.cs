@@ -17,8 +17,8 @@ public class LobbyTests : GameTest
 		return EngineHost.Objects.Select(g => g.GetComponent<LPInfo>()).First(lp => lp != null && lp.Id == 0).gameObject;
 	}
 
-	/// <summary>LPInfo.SetLock shows its object while the song is playable, so the lock is its absence.</summary>
-	static bool FrontLockShown() { return !FrontRecord().transform.Cast<Transform>().First(t => t.name == "Unlocked").gameObject.activeSelf; }
+	/// <summary>The front record shows its lock.</summary>
+	static bool FrontLockShown() { return FrontRecord().transform.Cast<Transform>().First(t => t.name == "Lock").gameObject.activeSelf; }
 
 	/// <summary>The notes (not the sound effects) the sound device played after the log reached start.</summary>
 	List<string> NotesPlayedSince(int start)

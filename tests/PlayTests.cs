@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
@@ -89,6 +90,13 @@ public class PlayTests : GameTest
 		Assert.True(Active("FailUI"), "a missed bird did not end the round");
 	}
 
+	/// <summary>The spawner's group commands reach this round's tower and ready bird alone, each once.</summary>
+	static void AssertSpawnerHoldsTheRound()
+	{
+		List<DropBase> spawned = (List<DropBase>)typeof(StackSpawner).GetField("listSpawnBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Get<StackSpawner>());
+		Assert.Equal(Tower().Append(Ready()).OrderBy(b => b.GetHashCode()), spawned.OrderBy(b => b.GetHashCode()));
+	}
+
 	static void StartSong()
 	{
 		Click("BtnStart");
@@ -154,6 +162,7 @@ public class PlayTests : GameTest
 			Assert.Same(bird, Tower().Last());
 			Assert.Equal(coins + n, Coin);
 			Assert.Equal(n.ToString(), GaugeText("Score").text);
+			Assert.Equal(n.ToString(), TextOf("TextScore"));
 			Assert.Equal(Mathf.Round(n * 100f / 21) + "%", GaugeText("Percent").text);
 			Assert.Equal(n / 21f, GaugeText("Score").transform.parent.Find("Gauge").GetComponent<Image>().fillAmount, 4);
 			if (n <= 14)
@@ -172,6 +181,33 @@ public class PlayTests : GameTest
 		Run(1f);
 		Assert.True(Find("InGameCamera").transform.position.y >= camera + 3, "camera did not follow the tower");
 		Assert.False(Active("Result"));
+	}
+
+	[Fact]
+	public void OutsideTheNoteEditorEachLandingPlaysItsLineFromPooledBoxesWhateverTheLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			GameInfo.isNoteEditorMode = false;
+			StartToLobby();
+			StartSong();
+			List<NoteLine> lines = Get<NotePlayManager>().listNoteLine.SelectMany(p => p).ToList();
+			Assert.Equal(Stage.NoteLineCount, lines.Count);
+			NoteBox first = lines[0].listNoteBox[0];
+			Assert.Equal(Stage.ListNotePartData[0][0][0].time, first.NoteTime.ToString(CultureInfo.InvariantCulture));
+			Assert.False(first.GetComponent<BoxCollider2D>().enabled);
+			int start = Log.Length;
+			Drop();
+			Assert.True(LineOn(0, 0));
+			Assert.Contains("AudioController.Play :: " + first.NoteName + "\n", Log.Substring(start));
+			MissDrop();
+			Click("BtnHomeFail");
+			Assert.All(lines, l => Assert.False(l.gameObject.activeSelf));
+			Assert.False(first.gameObject.activeSelf);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -201,6 +237,7 @@ public class PlayTests : GameTest
 		Assert.Same(Ready().transform, Find("InGameGuide").transform.parent);
 		Assert.Equal(score, Stage.BestScore);
 		Drop();
+		AssertSpawnerHoldsTheRound();
 		MissDrop();
 		Assert.False(Active("BestScore"));
 		Assert.Equal(0, GameInfo.guideLineActiveCount);
@@ -235,7 +272,7 @@ public class PlayTests : GameTest
 		Assert.True(Active("FirstClear"));
 		Assert.Equal("100", TextOf("TextFirstClear"));
 		Assert.Equal("11", TextOf("TextClearScore"));
-		Assert.Equal("11", TextOf("TextClearCoin"));
+		Assert.Equal("111", TextOf("TextClearCoin"));
 		Assert.Equal(coin + 100, Coin);
 		Assert.Equal(3, GameInfo.guideLineActiveCount);
 		// The bonus adds 50 to the result's coins, which hold the first-clear 100.
@@ -280,6 +317,7 @@ public class PlayTests : GameTest
 		Assert.Equal(11, tower.Count);
 		Assert.All(tower, b => Assert.Equal((int)BirdAnimState.Freeze, b.GetComponent<Animator>().GetInteger("MoveState")));
 		Run(2f);
+		AssertSpawnerHoldsTheRound();
 		for (int n = 1; n <= 15; n++)
 		{
 			if (n == 3) GameInfo.listStageData[0].SetCoinBonusRate(0);
