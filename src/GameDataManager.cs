@@ -464,6 +464,10 @@ public class GameDataManager : MonoBehaviour {
 		GameInfo.listUserInGameBirdData = new List<BirdGameData>( listDefaultBirdGameData );
 
 		List<BirdGameData> listUsrShopBirdData = LoadUserBirdShopData();
+		// Birds that an update took out of the shop leave the saved list; new ones are appended below.
+		if( listUsrShopBirdData != null ) {
+			listUsrShopBirdData.RemoveAll( ( BirdGameData ubd ) => !listShopBirdGameData.Exists( ( BirdGameData bd ) => bd.name == ubd.name ) );
+		}
 
 		if( listUsrShopBirdData == null ) {
 			MWLog.Log( "@@@@ SetUserAllBird - 1" );
@@ -473,7 +477,6 @@ public class GameDataManager : MonoBehaviour {
 			GameInfo.listUsrShopBirdData = listUsrShopBirdData;
 		} else {
 			MWLog.Log( "@@@@ SetUserAllBird - 3" );
-			listUsrShopBirdData.RemoveAll( ( BirdGameData ubd ) => !listShopBirdGameData.Exists( ( BirdGameData bd ) => bd.name == ubd.name ) );
 			List<BirdGameData> appendBirdData = new List<BirdGameData>();
 
 			foreach ( BirdGameData bd in listShopBirdGameData ) {

@@ -52,7 +52,7 @@ public class DataTests : GameTest
 		GameInfo.listStageData[0].SetBestScore(7);
 		GameDataManager.SaveStageData();
 		// Saved by an older version: without Black_Key, with the JSON of an older version, and with
-		// a shop bird that this version no longer sells.
+		// two shop birds that this version no longer sells in place of one that it added.
 #pragma warning disable SYSLIB0011
 		Dictionary<StageType, StageSaveData> stages;
 		using (FileStream file = File.OpenRead(dataPath + "/usd.dat")) stages = (Dictionary<StageType, StageSaveData>)new BinaryFormatter().Deserialize(file);
@@ -60,7 +60,8 @@ public class DataTests : GameTest
 		using (FileStream file = File.Create(dataPath + "/usd.dat")) new BinaryFormatter().Serialize(file, stages);
 		List<BirdGameData> birds = GameInfo.listUsrShopBirdData.Select(b => new BirdGameData { name = b.name, price = b.price, shopState = b.shopState }).ToList();
 		birds[0].shopState = BirdShopState.Use;
-		birds.Add(new BirdGameData { name = "bird_gone", price = 100, shopState = BirdShopState.Use });
+		birds[3] = new BirdGameData { name = "bird_gone", price = 100, shopState = BirdShopState.Use };
+		birds.Add(new BirdGameData { name = "bird_gone_too", price = 100, shopState = BirdShopState.Use });
 		using (FileStream file = File.Create(dataPath + "/ubd.dat")) new BinaryFormatter().Serialize(file, birds);
 #pragma warning restore SYSLIB0011
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("StageJsonVersion", 0);
@@ -75,6 +76,6 @@ public class DataTests : GameTest
 		Assert.Equal(new[] { "bird_green", "bird_pink", "bird_purple", "bird_black" }, GameInfo.listUsrShopBirdData.Select(b => b.name));
 		Assert.Equal(BirdShopState.Use, GameInfo.listUsrShopBirdData[0].shopState);
 		Assert.Contains(GameInfo.listUserInGameBirdData, b => b.name == "bird_green");
-		Assert.DoesNotContain(GameInfo.listUserInGameBirdData, b => b.name == "bird_gone");
+		Assert.DoesNotContain(GameInfo.listUserInGameBirdData, b => b.name.StartsWith("bird_gone"));
 	}
 }
