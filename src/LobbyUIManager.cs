@@ -456,12 +456,6 @@ public class LobbyUIManager : MonoBehaviour
 
     public void OnClickStageSelect()
     {
-        // The start button is refreshed only when the turn ends, so input waits for it.
-        if (isLpRotation)
-        {
-            return;
-        }
-
         // Pooled objects are returned before the scene changes.
         MWPoolManager.DespawnAll();
 
