@@ -435,8 +435,9 @@ public class GameDataManager : MonoBehaviour {
 			for( int a = 0 ; a < GameInfo.listStageData.Count ; a++ ) {
 				StageData data = GameInfo.listStageData[a];
 				if( !saveData.ContainsKey( data.type ) ) {
-					saveData.Add( data.type , new StageSaveData() );
-					saveData[data.type].SetData( 0f , 0 , true , (int)data.type > 1 , listStageData[a].price , listStageData[a].infiniyCoinBonusRate , listStageData[a].localizeId );
+					StageSaveData sData = new StageSaveData();
+					sData.SetData( 0f , 0 , true , (int)data.type > 1 , listStageData[a].price , listStageData[a].infiniyCoinBonusRate , listStageData[a].localizeId );
+					saveData.Add( data.type , sData );
 				}
 				MWLog.Log( "$$$ :: " + saveData[data.type].achievementRate );
 
