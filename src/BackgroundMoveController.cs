@@ -9,7 +9,6 @@ public class BackgroundMoveController : MonoBehaviour
 {
     const float START_BG_TILE_POS_Y = 17.0f;
     const float CHECK_TILE_POS_Y = 9.0f;
-    const float REFRESH_TILE_POS_Y_GAP333333 = 19.2f;
     const float REFRESH_TILE_POS_Y_GAP = 19.2f;
     const float START_TILE_POS_Y = 33.0f;
     const int TILE_SHOW_COUNT = 2;
@@ -68,7 +67,7 @@ public class BackgroundMoveController : MonoBehaviour
             // The modulo wraps around the pool, so the pool must not be empty or this throws.
             Transform newTile = listBgTile[currentTileIndex % maxTileCount];
             // Tile n sits at 19.2 * n + 33; for example, index 2 goes to 71.4.
-            newTile.position = new Vector3(0, 19.2f * currentTileIndex + START_TILE_POS_Y, 0);
+            newTile.position = new Vector3(0, REFRESH_TILE_POS_Y_GAP * currentTileIndex + START_TILE_POS_Y, 0);
             newTile.gameObject.SetActive(true);
 
             // A small pool can hand back a tile that is already listed; removing it first keeps
@@ -88,7 +87,7 @@ public class BackgroundMoveController : MonoBehaviour
             }
             // Both thresholds move up by one tile height.
             checkDownTileHeight = checkUpTileHeight;
-            checkUpTileHeight += 19.2f;
+            checkUpTileHeight += REFRESH_TILE_POS_Y_GAP;
         }
         else if (trCameraInGame.position.y < checkDownTileHeight && checkDownTileHeight > START_BG_TILE_POS_Y)   //down
         {
@@ -111,7 +110,7 @@ public class BackgroundMoveController : MonoBehaviour
             
 
             Transform newTile = listBgTile[currentTileIndex % maxTileCount];
-            newTile.position = new Vector3(0, 19.2f * currentTileIndex + START_TILE_POS_Y, 0);
+            newTile.position = new Vector3(0, REFRESH_TILE_POS_Y_GAP * currentTileIndex + START_TILE_POS_Y, 0);
             newTile.gameObject.SetActive(true);
 
             if (listCheckTile.Contains(newTile))
@@ -126,7 +125,7 @@ public class BackgroundMoveController : MonoBehaviour
                 listCheckTile.RemoveAt(TILE_SHOW_COUNT);
             }
             checkUpTileHeight = checkDownTileHeight;
-            checkDownTileHeight -= 19.2f;
+            checkDownTileHeight -= REFRESH_TILE_POS_Y_GAP;
         }
     }
 

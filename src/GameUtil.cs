@@ -51,11 +51,11 @@ public class GameUtil : MonoBehaviour
         switch(GetStageLevel(data))
         {
             case 0:
-                return 100;
+                return CommonDefine.INGAME_FIRST_CLEAR_COIN_FOR_LEVEL1;
             case 1:
-                return 300;
+                return CommonDefine.INGAME_FIRST_CLEAR_COIN_FOR_LEVEL2;
             case 2:
-                return 500;
+                return CommonDefine.INGAME_FIRST_CLEAR_COIN_FOR_LEVEL3;
         }
 
         return 0;

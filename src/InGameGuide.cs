@@ -28,7 +28,7 @@ public class InGameGuide : MonoBehaviour
 
         guideBodySize = srGuideBody.size;
         // The height is set back to 7.5 on every show, and the width is kept.
-        guideBodySize.y = 7.5f;
+        guideBodySize.y = CommonDefine.INGAME_GUIDE_HEIGHT;
         srGuideBody.size = guideBodySize;
     }
 

@@ -224,7 +224,7 @@ public class InGamePlayManager : MonoBehaviour
 
     private IEnumerator StartCheckIntroGameForInfinite()
     {
-        yield return new WaitForSeconds(2.5f);
+        yield return new WaitForSeconds(CommonDefine.INGAME_START_INTRO_TIME);
 
         ReadyBird();
         NotePlayManager.PlayForInfinity();
@@ -232,7 +232,7 @@ public class InGamePlayManager : MonoBehaviour
 
     private IEnumerator StartCheckIntroTime()
     {
-        yield return new WaitForSeconds(2.5f);
+        yield return new WaitForSeconds(CommonDefine.INGAME_START_INTRO_TIME);
 
         ReadyBird();
         NotePlayManager.Play(GameInfo.inGameStageData);
@@ -419,7 +419,7 @@ public class InGamePlayManager : MonoBehaviour
     {
         GameInfo.inGameShowInterstitialCount++;
 
-        if (GameInfo.inGameShowInterstitialCount >= 2 && GameInfo.isAdsFree == false)
+        if (GameInfo.inGameShowInterstitialCount >= CommonDefine.ADS_INTERSTITIAL_SHOW_COUNT && GameInfo.isAdsFree == false)
         {
             GameInfo.inGameShowInterstitialCount = 0;
 
@@ -507,7 +507,7 @@ public class InGamePlayManager : MonoBehaviour
 
             // A placement within about 6 degrees of vertical earns the "excellent" effect. Solid
             // birds and landings on the ground never get it.
-            if (rot > -6.0f && rot < 6.0f)
+            if (rot > -CommonDefine.INGAME_EXCELLENT_DROP_ANGLE && rot < CommonDefine.INGAME_EXCELLENT_DROP_ANGLE)
             {
                 var effect = MWPoolManager.Spawn("excellent", null, 1.2f);
                 var pos = dropBase.transform.position;
@@ -561,17 +561,17 @@ public class InGamePlayManager : MonoBehaviour
 
         if (playMode == InGamePlayMode.Song)
         {
-            uIManager.AddCoin(1);
+            uIManager.AddCoin(CommonDefine.DROP_BIRD_COIN_FOR_SONG_MODE);
         }
         else
         {
             if (dropBase.CoinBonus == true)
             {
-                uIManager.AddCoin(10);
+                uIManager.AddCoin(CommonDefine.DROP_BIRD_COIN_FOR_INFINITY_MODE_FOR_BONUS);
             }
             else
             {
-                uIManager.AddCoin(2);
+                uIManager.AddCoin(CommonDefine.DROP_BIRD_COIN_FOR_INFINITY_MODE);
             }
         }
 

@@ -24,7 +24,7 @@ public class PopupFreeGuide : PopupBase
     void OnRewardAdsComplete()
     {
         GameInfo.isGuideLine = true;
-        GameInfo.guideLineActiveCount = 3;
+        GameInfo.guideLineActiveCount = CommonDefine.ADS_GUIDE_LINE_REWARD_COUNT;
         GameDataManager.SaveGuideLineCount();
         Close();
     }

@@ -180,9 +180,8 @@ public class PopupMoreBirds : PopupBase
     {
         MWLog.Log("OnTimeBonusRewardComplete");
         AdsControlManager.OnRewardShowComplete = null;
-        LobbyUIManager.AddCoin(100);
-        // 1800 seconds is a 30-minute cooldown.
-        LocalTimeCheckManager.SetTimer (TimeCheckType.MoreBirdTimeBonus, 1800f); 
+        LobbyUIManager.AddCoin(CommonDefine.ADS_REWARD_TIME_BONUS_IN_MORE_BIRD);
+        LocalTimeCheckManager.SetTimer (TimeCheckType.MoreBirdTimeBonus, CommonDefine.INGAME_REWARD_TIME_BONUS_REPLAY_SECOND); 
         goTimeBonusAds.SetActive(false);
         goTimeCount.SetActive(true);
     }

@@ -55,9 +55,8 @@ public class PopupShop : PopupBase
     void OnCoinShopRewardComplete()
     {
         AdsControlManager.OnRewardShowComplete = null;
-        LobbyUIManager.AddCoin(150);
-        // 1800 seconds is a 30-minute cooldown before the next coin ad.
-        LocalTimeCheckManager.SetTimer(TimeCheckType.CoinShopRewardAds, 1800f);
+        LobbyUIManager.AddCoin(CommonDefine.ADS_REWARD_IN_COIN_SHOP);
+        LocalTimeCheckManager.SetTimer(TimeCheckType.CoinShopRewardAds, CommonDefine.INGAME_REWARD_COIN_SHOP_REPLAY_SECOND);
         goAdsTimer.SetActive(true);
     }
 

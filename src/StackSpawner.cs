@@ -36,7 +36,7 @@ public class StackSpawner : MonoBehaviour
     {
         if (isFinal == true)
         {
-            name = "bird_solidfy_finale";
+            name = CommonDefine.INGAME_FINAL_BIRD_NAME;
         }
 
         // The bird spawns under the swinging spawn point. OnBirdDropStart moves it under the

@@ -195,11 +195,11 @@ public class UIInGameResult : MonoBehaviour {
 
                 // The ad reward is a fixed 50 coins; its button is then hidden so it cannot be
                 // taken twice.
-                resultCoin += 50;
+                resultCoin += CommonDefine.RESULT_COIN_ADS_BONUS;
 
                 if (OnAddCoin != null)
                 {
-                    OnAddCoin(50);
+                    OnAddCoin(CommonDefine.RESULT_COIN_ADS_BONUS);
                 }
 
                 switch (inGameResultType)
@@ -234,7 +234,7 @@ public class UIInGameResult : MonoBehaviour {
   
                         GameInfo.isGuideLine = true;
                         // The guide line is turned on for 3 uses and that count is saved.
-                        GameInfo.guideLineActiveCount = 3;
+                        GameInfo.guideLineActiveCount = CommonDefine.ADS_GUIDE_LINE_REWARD_COUNT;
                         GameDataManager.SaveGuideLineCount();
                         break;
                 }
