@@ -441,12 +441,12 @@ public class GameDataManager : MonoBehaviour {
 				}
 				MWLog.Log( "$$$ :: " + saveData[data.type].achievementRate );
 
-				data.SetAchievemet( saveData[data.type].achievementRate );
+				data.SetAchievement( saveData[data.type].achievementRate );
 				data.SetBestScore( saveData[data.type].bestScore );
 				data.SetFirstClear( saveData[data.type].isFirstClear );
 				data.SetLock( saveData[data.type].isLock );
 				data.SetPrice( saveData[data.type].price );
-				data.SetLocalozeId( listStageData[a].localizeId );
+				data.SetLocalizeId( listStageData[a].localizeId );
 				data.SetCoinBonusRate( listStageData[a].infiniyCoinBonusRate );
 			}
 		} else {
@@ -454,7 +454,7 @@ public class GameDataManager : MonoBehaviour {
 				StageData data = GameInfo.listStageData[a];
 				data.SetLock( (int)data.type > 1 );
 				data.SetPrice( listStageData[a].price );
-				data.SetLocalozeId( listStageData[a].localizeId );
+				data.SetLocalizeId( listStageData[a].localizeId );
 				data.SetCoinBonusRate( listStageData[a].infiniyCoinBonusRate );
 			}
 			SaveUserStageData();

@@ -10,7 +10,7 @@ public class InGameGuide : MonoBehaviour
     float targetPosY;
 
     Vector2 guideBodySize;
-    Transform trGuildeLine;
+    Transform trGuideLine;
     Transform trDefaultParent;
 
     /// <summary>
@@ -23,8 +23,8 @@ public class InGameGuide : MonoBehaviour
         targetPosY = posY + GUIDE_POS_GAP;
         this.gameObject.SetActive(true);
 
-        trGuildeLine.SetParent(parent.transform);
-        trGuildeLine.localPosition = Vector3.zero;
+        trGuideLine.SetParent(parent.transform);
+        trGuideLine.localPosition = Vector3.zero;
 
         guideBodySize = srGuideBody.size;
         // The height is set back to 7.5 on every show, and the width is kept.
@@ -35,23 +35,23 @@ public class InGameGuide : MonoBehaviour
     public void Hide()
     {
         isShow = false;
-        trGuildeLine.SetParent(trDefaultParent);
+        trGuideLine.SetParent(trDefaultParent);
         this.gameObject.SetActive(false);
     }
 
     public void SetDefaultParent(Transform trParent)
     {
         trDefaultParent = trParent;
-        trGuildeLine.SetParent(trDefaultParent);
-        trGuildeLine.localPosition = Vector3.zero;
+        trGuideLine.SetParent(trDefaultParent);
+        trGuideLine.localPosition = Vector3.zero;
     }
 
     void Awake()
     {
         // The default parent is taken from the scene parent here, so SetDefaultParent is only safe
         // to call after Awake.
-        trGuildeLine = this.gameObject.transform;
-        trDefaultParent = trGuildeLine.parent;
+        trGuideLine = this.gameObject.transform;
+        trDefaultParent = trGuideLine.parent;
     }
 
     void Update()

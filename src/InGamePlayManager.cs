@@ -307,7 +307,7 @@ public class InGamePlayManager : MonoBehaviour
                 else
                 {
                     // StageFail
-                    CheckGuideLintCount();
+                    CheckGuideLineCount();
 
                     uIManager.ShowGameResult(InGameResultType.Fail);
                 }
@@ -320,7 +320,7 @@ public class InGamePlayManager : MonoBehaviour
 
             case InGamePlayMode.Infinity:
             {
-                CheckGuideLintCount();
+                CheckGuideLineCount();
 
                 uIManager.ShowGameResult(InGameResultType.Fail);
 
@@ -333,7 +333,7 @@ public class InGamePlayManager : MonoBehaviour
     /// Each failed result uses up one guide-line charge. At zero the guide line switches off, and
     /// the count is clamped so it never goes negative.
     /// </summary>
-    private void    CheckGuideLintCount()
+    private void    CheckGuideLineCount()
     {
         if (GameInfo.isGuideLine == true)
         {
@@ -684,8 +684,8 @@ public class InGamePlayManager : MonoBehaviour
 
             var effectPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             effectPos.z = 0.0f;
-            var effectEffect = MWPoolManager.Spawn("touch", null, 1.2f);
-            effectEffect.position = effectPos;
+            var touchEffect = MWPoolManager.Spawn("touch", null, 1.2f);
+            touchEffect.position = effectPos;
         }
         else if (isClear == true && Input.GetMouseButtonDown(0))
         {

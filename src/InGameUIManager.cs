@@ -151,7 +151,7 @@ public class InGameUIManager : MonoBehaviour {
         // Achievement and best score only ever go up; a lower result leaves them as they are.
         if (GameInfo.inGameStageData.AchievementValue < currentAchievement)
         {
-            GameInfo.inGameStageData.SetAchievemet(currentAchievement);
+            GameInfo.inGameStageData.SetAchievement(currentAchievement);
         }
 
         if (GameInfo.inGameStageData.BestScore < resultScore)

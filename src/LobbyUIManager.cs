@@ -124,7 +124,7 @@ public class LobbyUIManager : MonoBehaviour
         imageSuperDebug.color = GameInfo.isSuperDebug ? Color.red : Color.gray;
     }
 
-    private void RatationLp(LPInfo lp, float toAngle)
+    private void RotationLp(LPInfo lp, float toAngle)
     {
         Vector3 dir = trListCenter.InverseTransformPoint (lp.transform.position);
         // Same convention as the placement: atan2(x, y), 0° up, clockwise positive, range
@@ -398,7 +398,7 @@ public class LobbyUIManager : MonoBehaviour
                 lpInfo.SetId(lpInfo.Id-1);
             }
 
-            RatationLp(lpInfo , fArrAngle[lpInfo.Id]);
+            RotationLp(lpInfo , fArrAngle[lpInfo.Id]);
         }
 
         // Covers and locks are set as the turn starts, from the new index.
@@ -446,7 +446,7 @@ public class LobbyUIManager : MonoBehaviour
                 lpInfo.SetId(lpInfo.Id+1);
             }
 
-            RatationLp(lpInfo , fArrAngle[lpInfo.Id]);
+            RotationLp(lpInfo , fArrAngle[lpInfo.Id]);
         }
 
         SetLpCover();

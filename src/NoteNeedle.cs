@@ -18,7 +18,7 @@ public class NoteNeedle : MonoBehaviour {
     float startNeedleValue;
 
     // 노트 재생바
-    Transform trNeelde; 
+    Transform trNeedle; 
 
 	// 포지션 값
     Vector3 needlePosition;
@@ -33,7 +33,7 @@ public class NoteNeedle : MonoBehaviour {
 
 	void Awake()
     {
-		trNeelde = this.gameObject.transform;
+		trNeedle = this.gameObject.transform;
     }
 	// Use this for initialization
 	void Start () {
@@ -74,15 +74,15 @@ public class NoteNeedle : MonoBehaviour {
 			timeStamp = Time.time;
 			yield return null;
 
-            trNeelde.Translate(Vector3.right * (Time.time - timeStamp));
+            trNeedle.Translate(Vector3.right * (Time.time - timeStamp));
 
 			// Once past the duration plus DURATION_GAP the needle jumps back to startNeedleValue
 			// and keeps looping.
-			if (noteDuration + DURATION_GAP < trNeelde.localPosition.x)
+			if (noteDuration + DURATION_GAP < trNeedle.localPosition.x)
             {
-				needlePosition = trNeelde.localPosition;
+				needlePosition = trNeedle.localPosition;
 				needlePosition.x = startNeedleValue;
-				trNeelde.localPosition = needlePosition;
+				trNeedle.localPosition = needlePosition;
             }
 		}
 	}
@@ -101,15 +101,15 @@ public class NoteNeedle : MonoBehaviour {
 
 		startNeedleValue = 0;
 		// 플레이하면 제일 앞으로 이동.
-		needlePosition = trNeelde.localPosition;
+		needlePosition = trNeedle.localPosition;
 		needlePosition.x = 0;
 		// Centres the needle on the lines: for 7 lines y = -0.2 * 7 / 2 = -0.7, with y scale 7.
 		needlePosition.y = -NOTE_BOX_HEIGHT * noteLineCount / 2.0f ;
-		trNeelde.localPosition = needlePosition;
+		trNeedle.localPosition = needlePosition;
 
-		needleScale = trNeelde.localScale;
+		needleScale = trNeedle.localScale;
 		needleScale.y = noteLineCount;
-		trNeelde.localScale = needleScale;
+		trNeedle.localScale = needleScale;
 
 		// 재생 테스트
 		isPlay = true;
@@ -127,9 +127,9 @@ public class NoteNeedle : MonoBehaviour {
         if (start != -1)
         {
             // 플레이하면 제일 앞으로 이동.
-            needlePosition = trNeelde.localPosition;
+            needlePosition = trNeedle.localPosition;
             needlePosition.x = 0;
-            trNeelde.localPosition = needlePosition;
+            trNeedle.localPosition = needlePosition;
         }
 
         // 재생 테스트

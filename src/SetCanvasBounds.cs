@@ -22,9 +22,9 @@ public class SetCanvasBounds : MonoBehaviour
 	    // Returns the whole screen, so the panel anchors end up at (0,0) and (1,1).
 	    float left = 0;
 	    float bottom = 0;
-	    float widgth = Screen.width;
+	    float width = Screen.width;
 	    float height = Screen.height;
-	    return new Rect(left,bottom,widgth,height);
+	    return new Rect(left,bottom,width,height);
 	}
 	 
  

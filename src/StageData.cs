@@ -110,7 +110,7 @@ public class StageData  {
     // Setter
     //=======================================
 
-    public void SetAchievemet(float value)
+    public void SetAchievement(float value)
     {
         currentAchievement = value;
     }
@@ -135,7 +135,7 @@ public class StageData  {
         price = value;
     }
 
-    public void SetLocalozeId(string id)
+    public void SetLocalizeId(string id)
     {
         localizeId = id;
     }
