@@ -234,7 +234,7 @@ public class DropBase : MonoBehaviour
     /// </summary>
     public  void    SetMoveSpeed(float range)
     {
-        moveSpeed   = (float)(UnityEngine.Random.Range(0.0f, range + 1.0f) / 100.0f);
+        moveSpeed   = UnityEngine.Random.Range(0.0f, range + 1.0f) / 100.0f;
     }
     
     private void    ReadyDrop()

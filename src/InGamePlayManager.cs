@@ -85,10 +85,8 @@ public class InGamePlayManager : MonoBehaviour
     /// </summary>
     public  static  void    MoveUpCamera()
     {
-        var up_y = instance.trCheckCameraMove.position;
-
         // Camera
-        LeanTween.moveY(instance.trInGameCamera.gameObject, up_y.y, CHECK_CAMERA_UP_SPEED).setEaseOutCubic();
+        LeanTween.moveY(instance.trInGameCamera.gameObject, instance.trCheckCameraMove.position.y, CHECK_CAMERA_UP_SPEED).setEaseOutCubic();
     }
 
     /// <summary>
@@ -577,7 +575,7 @@ public class InGamePlayManager : MonoBehaviour
 
         // The fraction of the song completed, including the finale bird. For example, 15 of 31
         // gives about 0.48.
-        uIManager.SetAchievementGauge(((float)birdStackCount) / ((float)(maxStageStackCount + 1)));
+        uIManager.SetAchievementGauge((float)birdStackCount / (maxStageStackCount + 1));
 
         if (playMode == InGamePlayMode.Song)
         {

@@ -322,18 +322,6 @@ public class LobbyUIManager : MonoBehaviour
                 lpInfo.SetLock(GameInfo.listStageData[lpRotationIndex].StageLock);
             }
 
-            int index = lpInfo.Id - 1;
-            if (index < 0)
-            {
-                index = listLpSprite.Count - 1;
-            }
-
-            int toIndex = lpInfo.Id + 1;
-            if (toIndex > listLpSprite.Count - 1)
-            {
-                toIndex = 0;
-            }
-
             if (lpInfo.Id == listLpInfo.Count - 1)
             {
                 lpInfo.SetCover(listLpSprite[leftLpIndex]);

@@ -187,13 +187,10 @@ public class NotePlayManager : MonoBehaviour {
 	{
 		NoteData[] stageData = GameInfo.listPreviewData[index];
 
-		List<NoteLine> listNotePart = new List<NoteLine>();
         endPlayTime = 0;
 
 		for (int i = 0; i < stageData.Length; i++)
         {
-			NoteData data = stageData[i];
-
 			// Preview duration is the latest note time in the data, parsed from text.
 			if (endPlayTime < float.Parse(stageData[i].time, CultureInfo.InvariantCulture))
             {

@@ -313,7 +313,6 @@ public class Protocol_Set : MonoBehaviour
             // call.
             if (Sended_Protocol != null) {
                 Sended_Protocol.Send ();
-                Sended_Protocol = Sended_Protocol;
             } else {
                 if (Reservation_Protocol.Count > 0) {
                     StartCoroutine (Send_Reservation_Protocol_Coroutine ());

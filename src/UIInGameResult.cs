@@ -345,9 +345,7 @@ public class UIInGameResult : MonoBehaviour {
     {
         MWSoundManager.Play(MWSoundManager.mw_stack_lobby_touch);
 
-        string _url = "https://play.google.com/store/apps/details?id=com.dorteria.stackbird";
-
-        Application.OpenURL(_url);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.dorteria.stackbird");
 
     }
 }
