@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 
 /// <summary>
-/// Holds the NoteBoxes of one note line: pooled objects under this transform, which in play mode
-/// start switched off.
+/// Holds the NoteBoxes of one note line: pooled objects under this transform, which start switched
+/// off.
 /// </summary>
 public class NoteLine : MonoBehaviour {
 
@@ -43,8 +43,7 @@ public class NoteLine : MonoBehaviour {
 		{
 			if (GameInfo.isNoteEditorMode)
             {
-				// Editor mode spawns visible pooled boxes; play mode keeps them off until the line
-				// is switched on.
+				// Both modes spawn pooled boxes that start off; only the editor also places the line.
 				CreateObject(data[i], this.gameObject.transform);
 
                 if (parent != null)
@@ -56,16 +55,7 @@ public class NoteLine : MonoBehaviour {
             }
 			else
             {
-                string name = data[i].name;
-                // Note times are stored as text; a time that is not a number makes float.Parse
-                // throw here.
-                float time = float.Parse(data[i].time, CultureInfo.InvariantCulture);
-
-				NoteBox box = MWPoolManager.Spawn("NoteBox", trNoteLine, -1f).GetComponent<NoteBox>();
-				box.CreateNote(name, time);
-				box.Off();
-
-                listNoteBox.Add(box);
+				CreateObject(data[i], trNoteLine);
             }
 
         }
